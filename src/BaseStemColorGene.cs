@@ -1,0 +1,23 @@
+using UnityEngine;
+using System.Xml.Serialization;
+
+public abstract class BaseStemColorGene : Gene
+{
+    // constructor
+    protected BaseStemColorGene()
+    {
+
+    }
+
+    public virtual HSVColor BaseColor { get; protected set; }
+
+    public virtual HSVColor TipColor { get; protected set; }
+
+    public override System.Type SortingType
+    {
+        get
+        {
+            return typeof(BaseStemColorGene);
+        }
+    }
+}

@@ -1,0 +1,35 @@
+using UnityEngine;
+
+public class ProjectChildrenAgainstLayer : MonoBehaviour
+{
+    // layer to project against
+    public LayerMask Layer;
+
+    // Use this for initialization
+    void Start()
+    {
+        GeneManager[] managers = GetComponentsInChildren<GeneManager>();
+
+        int count = 0;
+        foreach(GeneManager manager in managers)
+        {
+            Transform managerTransform = manager.transform;
+            Vector3 candPosition = managerTransform.position;
+            candPosition.y += 50f;
+
+            RaycastHit hit;
+            if (Physics.Raycast(candPosition, Vector3.down, out hit))
+            {
+                GameObject hitObject = hit.transform.gameObject;
+                LayerMask hitLayer = 1 << hitObject.layer;
+
+                if ((Layer & hitLayer) != 0)
+                {
+                    Vector3 registerPosition = hit.point;
+                    manager.transform.position = registerPosition;
+                }
+            }
+        }
+    }
+
+}
