@@ -9,8 +9,10 @@ public abstract class BaseStemColorGene : Gene
 
     }
 
+    [XmlIgnore]
     public virtual HSVColor BaseColor { get; protected set; }
 
+    [XmlIgnore]
     public virtual HSVColor TipColor { get; protected set; }
 
     public override System.Type SortingType

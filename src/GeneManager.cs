@@ -1,4 +1,3 @@
-using Services;
 using UnityEngine;
 using System.Collections.Generic;
 
@@ -39,7 +38,7 @@ public class GeneManager : MonoBehaviour
             }
 
             var seed = new Seed(genes.ToArray());
-            int identity = SeedVault.Add(seed);
+            int identity = Services.SeedVault.Add(seed);
             int procSeed = PlantFunctions.GenerateProceduralSeed(transform.position, transform.rotation);
 
             var leafRegion = Tuple.New(-1, -1);
@@ -57,7 +56,7 @@ public class GeneManager : MonoBehaviour
     public void Grow()
     {
         var plant = GetComponent<PlantInfo>();
-        string plantName = SpeciesCatalog.GetNameForIdentity(plant.Identity, false);
+        string plantName = Services.SpeciesCatalog.GetNameForIdentity(plant.Identity, false);
         gameObject.name = plantName + " " + plant.Identity;
 
         Events.instance.Raise(new NewPlantEvent(gameObject));

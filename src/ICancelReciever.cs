@@ -1,0 +1,4 @@
+public interface ICancelReciever
+{
+	void OnCancel();
+}

@@ -1,0 +1,3 @@
+public interface IGeneCreator {
+	IGene Gene { get; }
+}

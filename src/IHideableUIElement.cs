@@ -1,0 +1,5 @@
+public interface IHideableUIElement : IUIElement
+{
+	void Hide();
+	bool Visible { get; }
+}

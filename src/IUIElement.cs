@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface IUIElement
+{
+	GameObject GameObject { get; }
+	void Show();
+}

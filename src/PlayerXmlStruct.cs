@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public struct PlayerXmlStruct
+{
+	public Vector3 position;
+	public Vector3 rotation;
+}

@@ -1,0 +1,6 @@
+using System;
+
+public struct SaveInfoStruct
+{
+	public DateTime Date;
+}

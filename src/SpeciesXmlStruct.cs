@@ -1,0 +1,5 @@
+public struct SpeciesXmlStruct
+{
+	public string name;
+	public int[] identities;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class UprootInteractionState : MonoBehaviour
+{
+	public GameObject HeldPlant;
+}

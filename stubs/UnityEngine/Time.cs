@@ -1,0 +1,12 @@
+// Stand-in for Unity's Time, not the engine: Engine.Step advances it.
+namespace UnityEngine
+{
+    public static class Time
+    {
+        public static float deltaTime { get; internal set; }
+        public static float time { get; internal set; }
+        public static float timeSinceLevelLoad { get; internal set; }
+        public static float realtimeSinceStartup { get; internal set; }
+        public static int frameCount { get; internal set; }
+    }
+}
