@@ -22,11 +22,14 @@ namespace UnityEngine
         [field: SerializeField]
         public AudioClip clip { get; set; }
 
-        [field: SerializeField]
-        public float volume { get; set; } = 1f;
+        [SerializeField]
+        float _Volume = 1f;
 
-        [field: SerializeField]
-        public bool loop { get; set; }
+        public float volume
+        {
+            get { return _Volume; }
+            set { _Volume = Mathf.Clamp01(value); }
+        }
 
         public float time { get; set; }
 
@@ -43,15 +46,8 @@ namespace UnityEngine
             if (!isPlaying) return;
             time += deltaTime;
             if (time < clip.length) return;
-            if (loop)
-            {
-                time %= clip.length;
-            }
-            else
-            {
-                time = 0f;
-                isPlaying = false;
-            }
+            time = 0f;
+            isPlaying = false;
         }
     }
 }

@@ -1,0 +1,46 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test starts on an empty engine, fresh services and its own save folder.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+    protected const float Frame = 1 / 30f;
+    protected readonly string SaveFolder = Path.Combine(Path.GetTempPath(), "mendel-test-" + Guid.NewGuid().ToString("N"));
+
+    protected GameTest()
+    {
+        Engine.Reset();
+        Services.SeedVault = new SeedVault();
+        Services.SaveLoad = new SaveLoadController();
+        Services.SpeciesCatalog = new SpeciesCatalog();
+        Services.PlantInfoCatalog = new PlantInfoCatalog();
+        Services.MeshVault = new MeshVault();
+        Services.CancelStack = new CancelStack();
+        UnityEngine.Random.InitState(7);
+        Application.persistentDataPath = SaveFolder;
+    }
+
+    public void Dispose()
+    {
+        Engine.Reset();
+        if (Directory.Exists(SaveFolder)) Directory.Delete(SaveFolder, true);
+    }
+
+    protected static void Run(float seconds)
+    {
+        for (float t = 0; t < seconds; t += Frame) Engine.Step(Frame);
+    }
+
+    /// <summary>Runs frames until the condition holds; false if it did not within the time.</summary>
+    protected static bool RunUntil(Func<bool> condition, float seconds = 60)
+    {
+        for (float t = 0; t < seconds && !condition(); t += Frame) Engine.Step(Frame);
+        return condition();
+    }
+}
