@@ -22,11 +22,6 @@ namespace UnityEngine
             set { _GameObject.name = value; }
         }
 
-        public string tag
-        {
-            get { return _GameObject.tag; }
-        }
-
         public T GetComponent<T>()
         {
             return _GameObject.GetComponent<T>();
@@ -63,11 +58,6 @@ namespace UnityEngine
                 _Enabled = value;
                 Engine.Refresh(_GameObject);
             }
-        }
-
-        public bool isActiveAndEnabled
-        {
-            get { return _OnEnableCalled; }
         }
     }
 }

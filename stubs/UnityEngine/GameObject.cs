@@ -13,7 +13,6 @@ namespace UnityEngine
         readonly Transform _Transform;
 
         public int layer;
-        public string tag = "Untagged";
 
         public GameObject() : this("New Game Object")
         {

@@ -118,7 +118,6 @@ namespace UnityEngine
             var clone = new GameObject(source.name, null);
             clone._ActiveSelf = source._ActiveSelf;
             clone.layer = source.layer;
-            clone.tag = source.tag;
             map[source] = clone;
             map[source.transform] = clone.transform;
             clone.transform.localPosition = source.transform.localPosition;

@@ -12,12 +12,6 @@ namespace UnityEngine
         [field: SerializeField]
         public bool enabled { get; set; } = true;
 
-        public Material sharedMaterial
-        {
-            get { return _SharedMaterial; }
-            set { _SharedMaterial = value; _Material = null; }
-        }
-
         /// <summary>The renderer's own material, copied from the shared one on first use as in Unity.</summary>
         public Material material
         {
@@ -45,18 +39,14 @@ namespace UnityEngine
 
         public Material(Shader shader)
         {
-            this.shader = shader;
         }
 
         public Material(Material source)
         {
             name = source.name;
-            shader = source.shader;
             _Colors = new Dictionary<string, Color>(source._Colors);
             _Floats = new Dictionary<string, float>(source._Floats);
         }
-
-        public Shader shader { get; set; }
 
         public void SetColor(string name, Color value)
         {

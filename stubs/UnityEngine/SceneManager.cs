@@ -30,16 +30,6 @@ namespace UnityEngine.SceneManagement
         {
             get { return _Data?.Name; }
         }
-
-        public bool isLoaded
-        {
-            get { return _Data != null && _Data.Loaded; }
-        }
-
-        public GameObject[] GetRootGameObjects()
-        {
-            return _Data.Roots.ToArray();
-        }
     }
 
     public static class SceneManager

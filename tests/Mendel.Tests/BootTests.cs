@@ -11,10 +11,7 @@ public class BootTests : GameTest
 
     static GameLoader Boot()
     {
-        Engine.Reset();
-        Services.SeedVault = new SeedVault();
-        Services.SpeciesCatalog = new SpeciesCatalog();
-        Services.PlantInfoCatalog = new PlantInfoCatalog();
+        NewSession();
         Scenes.RegisterAll();
         SceneManager.LoadScene(Scenes.Boot);
         Engine.Step(Frame);

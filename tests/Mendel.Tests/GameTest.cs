@@ -15,6 +15,13 @@ public abstract class GameTest : IDisposable
 
     protected GameTest()
     {
+        NewSession();
+        Application.persistentDataPath = SaveFolder;
+    }
+
+    /// <summary>An empty engine and fresh services, as when the game starts.</summary>
+    protected static void NewSession()
+    {
         Engine.Reset();
         Services.SeedVault = new SeedVault();
         Services.SaveLoad = new SaveLoadController();
@@ -23,7 +30,6 @@ public abstract class GameTest : IDisposable
         Services.MeshVault = new MeshVault();
         Services.CancelStack = new CancelStack();
         UnityEngine.Random.InitState(7);
-        Application.persistentDataPath = SaveFolder;
     }
 
     public void Dispose()
