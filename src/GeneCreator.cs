@@ -3,44 +3,19 @@ using UnityEngine;
 /// <summary>
 /// A plant's gene of one kind, made from its seeded values creator and seed.
 /// </summary>
-public abstract class GeneCreator : MonoBehaviour, IGeneCreator {
+abstract class GeneCreator<T, TValues> : MonoBehaviour, IGeneCreator where T : SeededValuesCreator<TValues>, new() where TValues : GeneValues {
 	public int Seed;
+	public T Values = new T();
 
 	public IGene Gene {
-		get { return GeneForSeed(new SeededRandom(Seed)); }
-	}
-
-	protected abstract Gene GeneForSeed(SeededRandom seeded);
-}
-
-class StemGeneCreator : GeneCreator {
-	public SeededStemValuesCreator Values = new SeededStemValuesCreator();
-
-	protected override Gene GeneForSeed(SeededRandom seeded) {
-		return Values.GetGeneForSeed(seeded);
+		get { return Values.GetGeneForSeed(new SeededRandom(Seed)); }
 	}
 }
 
-class PetalGeneCreator : GeneCreator {
-	public SeededPetalValuesCreator Values = new SeededPetalValuesCreator();
+class StemGeneCreator : GeneCreator<SeededStemValuesCreator, StemGeneValues> { }
 
-	protected override Gene GeneForSeed(SeededRandom seeded) {
-		return Values.GetGeneForSeed(seeded);
-	}
-}
+class PetalGeneCreator : GeneCreator<SeededPetalValuesCreator, PetalFlowerGeneValues> { }
 
-class StemColorGeneCreator : GeneCreator {
-	public SeededStemColorValuesCreator Values = new SeededStemColorValuesCreator();
+class StemColorGeneCreator : GeneCreator<SeededStemColorValuesCreator, StemColorGeneValues> { }
 
-	protected override Gene GeneForSeed(SeededRandom seeded) {
-		return Values.GetGeneForSeed(seeded);
-	}
-}
-
-class FlowerColorGeneCreator : GeneCreator {
-	public SeededFlowerColorValuesCreator Values = new SeededFlowerColorValuesCreator();
-
-	protected override Gene GeneForSeed(SeededRandom seeded) {
-		return Values.GetGeneForSeed(seeded);
-	}
-}
+class FlowerColorGeneCreator : GeneCreator<SeededFlowerColorValuesCreator, FlowerColorGeneValues> { }
