@@ -131,6 +131,6 @@ public class Allele
         int dom1 = allele1.IncompleteDominance;
         int dom2 = allele2.IncompleteDominance;
 
-        return Mathf.Abs(Mathf.Abs(dom1 - dom2) / 2 - 1);
+        return Mathf.Abs(Mathf.Abs(dom1 - dom2) / 2f - 1);
     }
 }

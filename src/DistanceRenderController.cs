@@ -24,8 +24,8 @@ public class DistanceRenderController : MonoBehaviour
             if (_FlowerCreator.FullyBloomed)
             {
                 _Renderers.Act((r) => r.enabled = false);
+                _Hidden = true;
             }
-            _Hidden = true;
         }
         else if (_Hidden && Vector3.Distance(p, transform.position) < CullDistance)
         {

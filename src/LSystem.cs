@@ -181,7 +181,7 @@ public class LSystem
                 strCount++;
             }
 
-            if (index == procedure.Length - 1)
+            if (index == procedure.Length - 1 && strCount > 0)
                 ret.Add(new Vector2(sindex, strCount));
 
             index++;

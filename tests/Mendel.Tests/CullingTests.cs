@@ -40,14 +40,11 @@ public class CullingTests : GameTest
         var renderers = plant.GetComponentsInChildren<MeshRenderer>;
         var far = new Vector3(0, 0, plant.GetComponent<DistanceRenderController>().CullDistance + 1);
 
-        Engine.Step(Frame);
         camera.position = far;
         Engine.Step(Frame);
         Assert.All(renderers(), r => Assert.True(r.enabled));
-        camera.position = Vector3.zero;
         Assert.True(RunUntil(() => populator.AllDoneGrowing));
 
-        camera.position = far;
         Engine.Step(Frame);
         Assert.True(renderers().Length > 1);
         Assert.All(renderers(), r => Assert.False(r.enabled));

@@ -60,6 +60,7 @@ public class GeneticsTests : GameTest
         Assert.Equal(-1, new Allele(-1).Dominance);
         Assert.Equal(new[] { 1, -1 }, new Allele(new Allele(1), new Allele(-1)).Pair);
         Assert.Equal(4, Enumerable.Range(0, 100).Select(_ => new Allele(hybrid, hybrid).ToString()).Distinct().Count());
+        Assert.Equal(0.5f, Allele.PercentDifference(hybrid, new Allele(1)));
         Assert.Equal(1, Allele.PercentDifference(hybrid, new Allele(0)));
         Assert.Equal(0, Allele.PercentDifference(new Allele(1), new Allele(-1)));
     }

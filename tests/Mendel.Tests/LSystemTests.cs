@@ -41,11 +41,11 @@ public class LSystemTests : GameTest
     [Fact]
     public void RecessiveProceduresMixIntoDominantOnes()
     {
-        var mixed = Enumerable.Range(0, 30).Select(_ => new LSystem("F", new[] { "F: FF[+F]", "A: B" }, new[] { "F: F[-F]", "X: Y" }).ProceduresDict).ToList();
+        var mixed = Enumerable.Range(0, 30).Select(_ => new LSystem("F", new[] { "F: FF[+F][-F]", "A: B" }, new[] { "F: F[&F-F]", "X: Y" }).ProceduresDict).ToList();
+        var swaps = new[] { "F[+F][-F]", "&F-F[+F][-F]", "FF[F][-F]", "FF[&F-F][-F]", "FF[+F][F]", "FF[+F][&F-F]" };
         Assert.All(mixed, d => Assert.Equal(new[] { "F", "A" }, d.Keys));
         Assert.All(mixed, d => Assert.Equal("B", d["A"]));
-        Assert.All(mixed, d => AssertBalanced(d["F"]));
-        Assert.Contains(mixed, d => d["F"].Contains('-'));
-        Assert.Contains(mixed, d => d["F"].Contains('+'));
+        Assert.All(mixed, d => Assert.Contains(d["F"], swaps));
+        Assert.Contains(mixed, d => d["F"].Contains('&'));
     }
 }
