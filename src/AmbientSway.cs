@@ -51,7 +51,7 @@ public class AmbientSway : MonoBehaviour {
 		var swing = Mathf.Sin(SwayTime * WindSpeed + windPerc - heightDelay) * WindIntensity.r * WindForce * _Rigidity * Percent; 
 		var noiseSwing = Mathf.Clamp(WindIntensity.r * WindForce * _Rigidity * Percent, 0.01f, 1.0f);
 	
-		var bendPerc = swing + noiseSwing / (noiseSwing * 2);
+		var bendPerc = (swing + noiseSwing) / (noiseSwing * 2);
 		swing = Mathf.Lerp(noiseSwing * BendBack, noiseSwing, bendPerc);
 
 		var localAxis = new Vector3(Mathf.Cos(direction), 0, Mathf.Sin(direction));

@@ -80,7 +80,7 @@ public class AutomatedHybridizing : MonoBehaviour
             if(_TimeToSpawn <= 0)
             {
                 /// Now figure out how many plants to spawn
-                for(int i = 0; i < PerInterval && _ToSpawnCount > 0; ++i)
+                for(int i = 0; i < PerInterval && _ToSpawnCount > 0 && _PlantInfos.Count > 0; ++i)
                 {
                     /// Always decrease the count first to prevent recursion. 
                     /// If the user is toggling this on and off, then we could

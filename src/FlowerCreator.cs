@@ -122,7 +122,7 @@ public class FlowerCreator : MonoBehaviour, IGeneUser {
 		events.AddListener<PlaceFlowerEvent>(OnPlaceFlowerEvent);
 	}
 
-	void OnDisable() {
+	void OnDestroy() {
 		var events = GetComponent<PlantEventSystem>();
 		events.RemoveListener<PlaceFlowerEvent>(OnPlaceFlowerEvent);
 		events.RemoveListener<SwitchToAmbientEvent>(OnSwitchToAmbientEvent);
@@ -231,6 +231,7 @@ public class FlowerCreator : MonoBehaviour, IGeneUser {
 			node.GetComponentInChildren<MeshFilter>().sharedMesh = null;
 		}
 		_NextEmptyNode = 0;
+		_MeshQueue.Clear();
 		_NewFlowerQueue.Clear();
 	}
 	

@@ -65,6 +65,7 @@ public class FlowerNode : MonoBehaviour {
 
 	virtual protected bool SpawnFlower(Mesh flowerMesh) {
 		SpawnFlowerImmediate(flowerMesh);
+		Available = false;
 		StartCoroutine(GrowToSize(FlowerObj, RegrowTime));
 
 		return true;

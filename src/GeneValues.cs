@@ -17,7 +17,9 @@ public abstract class GeneValues {
 			if (field.FieldType == typeof(Allele)) {
 				value = new Allele((Allele)first, (Allele)second);
 			} else if (field.FieldType == typeof(HSVColor)) {
-				value = HSVColor.Lerp((HSVColor)first, (HSVColor)second, Random.value);
+				var near = (HSVColor)second;
+				near.h -= (float)Math.Round(near.h - ((HSVColor)first).h);
+				value = HSVColor.Lerp((HSVColor)first, near, Random.value);
 			} else {
 				value = Random.value < 0.5f ? first : second;
 			}

@@ -193,6 +193,8 @@ public class IslandSerializer
                 exception += "StackTrace: " + e2.StackTrace + "\n";
                 exception += "TargetSite: " + e2.TargetSite + "\n";
             }
+
+            Debug.LogError(exception);
         }
     }
 

@@ -136,6 +136,11 @@ public class LSystem
                 StringBuilder newProc = new StringBuilder(mainVal);
                 List<Vector2> mainMatches = FindSubProcedureIndexes(mainVal);
                 List<Vector2> altMatches = FindSubProcedureIndexes(altVal);
+                if (mainMatches.Count == 0 || altMatches.Count == 0)
+                {
+                    ret.Add(procKey, mainVal);
+                    continue;
+                }
 
                 Vector2 mainIndex = mainMatches[UnityEngine.Random.Range(0, mainMatches.Count)];
                 Vector2 altIndex = altMatches[UnityEngine.Random.Range(0, altMatches.Count)];
@@ -208,7 +213,7 @@ public class LSystem
 
         int nForks = UnityEngine.Random.Range(2, max_new_subprocedures);
 
-        for (int i = 0; i < UnityEngine.Random.Range(2, max_new_subprocedures); i++)
+        for (int i = 0; i < nForks; i++)
         {
             int index = UnityEngine.Random.Range(0, sb.Length - 2);
             int p1 = index > 0 ? index - 1 : 0;

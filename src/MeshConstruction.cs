@@ -411,7 +411,7 @@ public class MeshConstruction
 			Vector3[] upperRing = CalculateVertexRing(nextCenter, direction, nextSize);
 			float nextRigidity = rigidity - (1f / stemGene.MaxDepth);
 
-			if(nextFlower == 0)
+			if(nextFlower <= 0)
 			{
 				//time to Spawn a flower.
 				nextFlower = stemGene.BudSpacing;
@@ -543,7 +543,7 @@ public class MeshConstruction
 		}
 
 		//Cap0
-		planes[planeIndex++] = new Plane(vertices[2], vertices[1], vertices[1]);
+		planes[planeIndex++] = new Plane(vertices[2], vertices[1], vertices[0]);
 		//cap1
 		planes[planeIndex++] = new Plane(vertices[0], vertices[3], vertices[2]);
 		//cap2

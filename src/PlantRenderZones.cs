@@ -97,6 +97,7 @@ internal class CullGroup
 
     void MakeBag()
     {
+        _CullBag.Clear();
         for (float i = 0f; i < 1f; i += .1f)
         {
             if (i < CullPercent)
@@ -136,10 +137,7 @@ internal class CullGroup
     void SetControllerFromBag(DistanceRenderController controller)
     {
         int index = Random.Range(0, _CullBag.Count);
-        if (_CullBag[index])
-        {
-            controller.enabled = false;
-        }
+        controller.enabled = !_CullBag[index];
         _CullBag.RemoveAt(index);
         if (_CullBag.Count == 0)
             MakeBag();

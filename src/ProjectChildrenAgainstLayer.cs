@@ -18,7 +18,7 @@ public class ProjectChildrenAgainstLayer : MonoBehaviour
             candPosition.y += 50f;
 
             RaycastHit hit;
-            if (Physics.Raycast(candPosition, Vector3.down, out hit))
+            if (Physics.Raycast(candPosition, Vector3.down, out hit, Mathf.Infinity, Layer))
             {
                 GameObject hitObject = hit.transform.gameObject;
                 LayerMask hitLayer = 1 << hitObject.layer;

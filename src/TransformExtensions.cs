@@ -10,7 +10,7 @@ public static class TransformExtensions {
     // get all children that pass
     public static Transform[] GetAllChildrenWhere(this Transform t, System.Predicate<Transform> p)
     {
-        return RecursiveGetAllWhere(t, new List<Transform>(), p)();
+        return RecursiveGetAllWhere(t, new List<Transform>(), (Transform tran) => { return tran != t && p(tran); })();
     }
 
     // recursively get the children

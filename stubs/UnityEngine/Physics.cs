@@ -105,16 +105,16 @@ namespace UnityEngine
 
     public static class Physics
     {
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo)
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = ~0)
         {
             hitInfo = new RaycastHit();
             direction = direction.normalized;
-            float nearest = float.PositiveInfinity;
+            float nearest = maxDistance;
             foreach (GameObject go in Engine.LiveObjects())
             {
                 foreach (Collider collider in go.GetComponents<Collider>())
                 {
-                    if (!collider.enabled) continue;
+                    if (!collider.enabled || (layerMask & (1 << go.layer)) == 0) continue;
                     Vector3 normal;
                     float distance = collider.Intersect(origin, direction, out normal);
                     if (distance < 0f || distance >= nearest) continue;

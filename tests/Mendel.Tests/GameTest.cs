@@ -43,6 +43,17 @@ public abstract class GameTest : IDisposable
         for (float t = 0; t < seconds; t += Frame) Engine.Step(Frame);
     }
 
+    /// <summary>What is logged as an error while the action runs.</summary>
+    protected static string Errors(Action action)
+    {
+        var console = Console.Error;
+        var errors = new StringWriter();
+        Console.SetError(errors);
+        try { action(); }
+        finally { Console.SetError(console); }
+        return errors.ToString();
+    }
+
     /// <summary>Runs frames until the condition holds; false if it did not within the time.</summary>
     protected static bool RunUntil(Func<bool> condition, float seconds = 60)
     {

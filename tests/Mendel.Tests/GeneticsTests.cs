@@ -34,11 +34,18 @@ public class GeneticsTests : GameTest
             {
                 object x = f.GetValue(a), y = f.GetValue(b), z = f.GetValue(c);
                 var ok = z is Allele al ? ((Allele)x).Pair.Contains(al.allele1) && ((Allele)y).Pair.Contains(al.allele2)
-                    : z is HSVColor ? Within(x, y, z) : z.Equals(x) || z.Equals(y);
+                    : z is HSVColor hz ? Within(x, Near((HSVColor)x, (HSVColor)y), Near((HSVColor)x, hz)) : z.Equals(x) || z.Equals(y);
                 strays += ok ? 0 : 1;
             }
         }
         return strays;
+    }
+
+    /// <summary>The same colour with its hue moved by whole turns to within half a turn of the reference.</summary>
+    static HSVColor Near(HSVColor reference, HSVColor color)
+    {
+        color.h -= (float)Math.Round(color.h - reference.h);
+        return color;
     }
 
     static string Xml(Gene[] genes)
@@ -92,6 +99,15 @@ public class GeneticsTests : GameTest
         var mutants = Enumerable.Range(0, 10).Select(_ => new Seed(warm, cool, true)).ToArray();
         Assert.True(mutants.Sum(m => Strays(warm, cool, m)) > 0);
         Assert.All(mutants, m => Assert.True(Seed.VerifyIntegrity(m)));
+
+        StemColorGeneValues reddish = new StemColorGeneValues { BaseColor = new HSVColor(0.95f, .5f, .5f) },
+            orange = new StemColorGeneValues { BaseColor = new HSVColor(0.05f, .5f, .5f) };
+        for (var i = 0; i < 10; i++)
+        {
+            var baby = new StemColorGeneValues();
+            GeneValues.Mix(reddish, orange, ref baby, false);
+            Assert.True(baby.BaseColor.Difference(new HSVColor(0, .5f, .5f)).h <= 0.05f + 1e-5f, baby.BaseColor.ToString());
+        }
     }
 
     [Fact]

@@ -41,7 +41,9 @@ public class HybridizingTests : GameTest
         auto.PerInterval = 5;
         auto.Increment = 4;
         auto.Key = KeyCode.H;
+        auto.Maximum = 1;
         go.SetActive(true);
+        Assert.Equal("", Errors(() => Run(1.2f)));
         var populator = GrowKit.Populator(new Vector3(-4, 0, 0), new Vector3(4, 0, 0));
         GrowKit.NewGame();
         Run(2);
@@ -51,7 +53,7 @@ public class HybridizingTests : GameTest
         Engine.Step(Frame);
         Engine.Release(KeyCode.H);
         Engine.Step(Frame);
-        Run(0.8f);
+        Run(0.6f);
         Assert.Equal(2, Services.SeedVault.Count);
         Run(0.4f);
         // Each hybrid counts twice against the total: once as spawned, once as a new plant.

@@ -72,19 +72,19 @@ public class PlantGrowthTests : GameTest
         var creator = plant.GetComponent<FlowerCreator>();
         var nodes = plant.GetComponentsInChildren<PetalFlowerNode>();
         var meshes = nodes.Select(n => n.FlowerObj.GetComponent<MeshFilter>().sharedMesh).ToArray();
+        var material = new Material((Shader)null);
+        var events = plant.GetComponent<PlantEventSystem>();
+        events.Raise(new ChangeFlowerMaterialEvent(material));
+        events.Raise(new SwitchToAmbientEvent());
         creator.ClearNodes();
         Assert.All(nodes, n => Assert.True(n.Empty));
-        // Bloomed, the creator stops listening; adding flowers again (into the same nodes) wakes it.
+        // Adding flowers again (into the same nodes) wakes the bloomed creator.
         for (int i = 0; i < nodes.Length; i++)
             creator.AddFlower(meshes[i], new FlowerPosition(nodes[i].transform.localPosition, nodes[i].transform.localRotation, 1));
         Run(0.2f);
         Assert.Equal(nodes.Length, creator.FlowerCount);
         Assert.All(nodes, n => Assert.False(n.Empty));
 
-        var material = new Material((Shader)null);
-        var events = plant.GetComponent<PlantEventSystem>();
-        events.Raise(new ChangeFlowerMaterialEvent(material));
-        events.Raise(new SwitchToAmbientEvent());
         creator.RelocateFlowerMeshes(new Vector3(1, 2, 3));
         foreach (var n in nodes)
         {

@@ -91,5 +91,8 @@ public class SaveTests : GameTest
         Assert.True(IslandSerializer.Load(SaveFolder, out island));
         Assert.Equal(9, island.player.position.x);
         Assert.Single(island.seeds[0].genes);
+
+        var missing = Path.Combine(SaveFolder, "missing");
+        Assert.Contains("DirectoryNotFoundException", Errors(() => { island.Save(missing, out Thread failed); failed.Join(); }));
     }
 }

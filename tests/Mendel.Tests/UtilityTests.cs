@@ -72,7 +72,7 @@ public class UtilityTests : GameTest
         var rb = b.AddComponent<MeshRenderer>();
         var rc = c.AddComponent<MeshRenderer>();
         Assert.Equal(new[] { a.transform, b.transform, c.transform }, root.transform.GetAllChildren());
-        Assert.Equal(new[] { root.transform, b.transform, c.transform }, root.transform.GetAllChildrenWhere(t => t.name != "A"));
+        Assert.Equal(new[] { b.transform, c.transform }, root.transform.GetAllChildrenWhere(t => t.name != "A"));
         root.SetLayers(5);
         Assert.All(new[] { root, a, b, c }, go => Assert.Equal(5, go.layer));
         var acted = new List<MeshRenderer>();
