@@ -94,7 +94,7 @@ public class FPSDisplay : MonoBehaviour
             /// First average the interval the easy way.
             for (int i = 0; i < _IntervalIndex; ++i)
             {
-                _Current = _Current + (_IntervalFrames[i] / (float)_IntervalIndex);
+                _Current = _Current + (_IntervalFrames[i] / _IntervalIndex);
             }
             
             _IntervalIndex = 0;

@@ -185,7 +185,7 @@ public class FlowerCreator : MonoBehaviour, IGeneUser {
 			//create a new one
 			node = Instantiate(flowerNodePrefab);
 			_NextEmptyNode++;
-			_FlowerNodes.Add((PetalFlowerNode)node.GetComponent<PetalFlowerNode>());
+			_FlowerNodes.Add(node.GetComponent<PetalFlowerNode>());
 			AmbientSway[] tSwayers = node.GetComponentsInChildren<AmbientSway>();
 			_Swayers.AddRange(tSwayers);
 		}

@@ -44,7 +44,7 @@ public class MeshConstruction
 			float lowerAngle = petalGenes.PetalAngle;
 
 			float full = Mathf.PI * 2 * 1.1f;
-			full /= (float) petalGenes.Count;
+			full /= petalGenes.Count;
 			for(int i = 0; i < petalGenes.Count; i++)
 			{
 				float t = 0;
@@ -335,15 +335,15 @@ public class MeshConstruction
 		int nextFlower = info.nextFlower;
 		var rigidity = info.rigidity;
 
-		float currentDepth = Mathf.Clamp01((depth - 1f) / (float) stemGene.MaxDepth);
-		float nextDepth = Mathf.Clamp01((float) depth / (float) stemGene.MaxDepth);
+		float currentDepth = Mathf.Clamp01((depth - 1f) / stemGene.MaxDepth);
+		float nextDepth = Mathf.Clamp01((float) depth / stemGene.MaxDepth);
 		var currentSize = baseChunk * (1 - currentDepth);
 		var nextSize = baseChunk * (1 - nextDepth);
 
 		var lowColor = HSVColor.Lerp(baseColor, tipColor, currentDepth).RGBColor;
 		var highColor = HSVColor.Lerp(baseColor, tipColor, nextDepth).RGBColor;
 
-		float start = ((float) depth + 1) / (float) (stemGene.MaxDepth + 1);
+		float start = ((float) depth + 1) / (stemGene.MaxDepth + 1);
 		float end = ((float) depth + 1 + 2f) / (stemGene.MaxDepth + 1);
 
 		if(depth >= stemGene.MaxDepth)
@@ -521,7 +521,7 @@ public class MeshConstruction
 			var bBottomPoint = center + (bDirect * (Vector3.down * currentSize.y));
 			var bBaseVerticies = CalculateVertexRing(bBottomPoint, bDirect, currentSize);
 
-			start = ((float) depth) / (float) (stemGene.MaxDepth + 1);
+			start = ((float) depth) / (stemGene.MaxDepth + 1);
 			end = ((depth + 2f)) / (stemGene.MaxDepth + 1);
 			MeshStruct baseTuple = GetChunkFromRings(plantMesh, ListExtensions.Combine(new List<Vector3>(bBaseVerticies), lowerRing), rigidity, rigidity, bBottomPoint, center, lowColor, highColor, origin, start, end, seededRandom);
 		}
