@@ -16,6 +16,6 @@ public class AxialSpin : MonoBehaviour
     void Update()
     {
         Vector3 axialSpeed = Speed * Time.deltaTime;
-        transform.Rotate(new Vector3(axialSpeed.x, axialSpeed.y, axialSpeed.z));
+        transform.Rotate(axialSpeed);
     }
 }

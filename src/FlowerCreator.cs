@@ -205,7 +205,6 @@ public class FlowerCreator : MonoBehaviour, IGeneUser {
 		}
 
 		node.GetComponent<PlantInfo>().Identity = GetComponent<PlantInfo>().Identity;
-		var identity = GetComponent<PlantInfo>().Identity;
 		tNode.DelayedSpawnFlower(mesh, Mathf.Clamp(time - Time.timeSinceLevelLoad, 0, Mathf.Infinity));
 	}
 

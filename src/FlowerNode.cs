@@ -74,7 +74,6 @@ public class FlowerNode : MonoBehaviour {
 	IEnumerator GrowToSize(GameObject flowerObject, float duration) { 
 		var time = 0.0f;
 		var startScale = flowerObject.transform.localScale;
-		var collider = flowerObject.GetComponent<Collider>();
 		var flowerTransform = flowerObject.transform;
 		while (time < duration) {
 			time += Time.deltaTime;

@@ -31,7 +31,7 @@ public class MeshConstruction
 
 		int lobes = 5;
 
-		bool smallBud = stemGenes.BudSpacing < 10000 ? true : false;
+		bool smallBud = stemGenes.BudSpacing < 10000;
 
 		var baseColor = colorGenes.BaseHSVColor;
 		var tipColor = colorGenes.TipHSVColor;
@@ -127,22 +127,6 @@ public class MeshConstruction
 			lobeVertices[lobeVertices.Length - 1] = new Vector3(0, height, 0);
 			lobeNormals[lobeVertices.Length - 1] = Vector3.forward;
 
-			//closing the cycle
-			int middleInt = 0;
-			if(j % 2 == 0)
-			{
-				middleInt = 1;
-			}
-			else
-			{
-				middleInt = 0;
-			}
-			int bottomInt = middleInt;
-			if(j == petalGenes.Count - 1 && j % 2 == 0)
-			{
-				bottomInt = 2;
-			}
-
 			//rotate the vertices to set the rotation the petal rotates from.
 			float startRot = petalRotations[j].First;
 			float end = petalRotations[j].Second;
@@ -199,7 +183,7 @@ public class MeshConstruction
 				tangent = Quaternion.AngleAxis(startRot, Vector3.right) * tangent;
 				tangent = Quaternion.AngleAxis(end, Vector3.up) * tangent;
 
-				tangents[vertIndex] = new Vector3(tangent.x, tangent.y, tangent.z);
+				tangents[vertIndex] = tangent;
 				colors[vertIndex] = colorSample.RGBColor;
 				lobeVertIndex++;
 			}
@@ -497,8 +481,8 @@ public class MeshConstruction
 						return plantMesh;
 					};
 
-				MeshStruct p1 = buildSide(offShoot == 0, o1);
-				MeshStruct p2 = buildSide(offShoot == 1, o3); //flip the twisting direction
+				buildSide(offShoot == 0, o1);
+				buildSide(offShoot == 1, o3); //flip the twisting direction
 			}
 			else
 			{
@@ -510,7 +494,7 @@ public class MeshConstruction
 
 			//Create the new chunk from linking the bottom ring to the upper ring by converting it into a new mesh.
 			var allRings = ListExtensions.Combine(new List<Vector3>(lowerRing), upperRing);
-			var tuple = GetChunkFromRings(plantMesh, allRings, rigidity, nextRigidity, center, nextCenter, lowColor, highColor, origin, start, end, seededRandom);
+			GetChunkFromRings(plantMesh, allRings, rigidity, nextRigidity, center, nextCenter, lowColor, highColor, origin, start, end, seededRandom);
 			CheckFlowerPointsInsideChunk(allRings, flowerSpawns);
 		}
 
@@ -523,7 +507,7 @@ public class MeshConstruction
 
 			start = ((float) depth) / (stemGene.MaxDepth + 1);
 			end = ((depth + 2f)) / (stemGene.MaxDepth + 1);
-			MeshStruct baseTuple = GetChunkFromRings(plantMesh, ListExtensions.Combine(new List<Vector3>(bBaseVerticies), lowerRing), rigidity, rigidity, bBottomPoint, center, lowColor, highColor, origin, start, end, seededRandom);
+			GetChunkFromRings(plantMesh, ListExtensions.Combine(new List<Vector3>(bBaseVerticies), lowerRing), rigidity, rigidity, bBottomPoint, center, lowColor, highColor, origin, start, end, seededRandom);
 		}
 	}
 
@@ -537,7 +521,6 @@ public class MeshConstruction
 			int v1 = i < 3 ? i + 1 : 0;
 			int v2 = v0 + 4;
 			int v3 = v1 + 4;
-			int[] tri = new[] { v0, v1, v2, v3, v2, v1 };
 			planes[planeIndex++] = new Plane(vertices[v0], vertices[v1], vertices[v2]);
 			planes[planeIndex++] = new Plane(vertices[v3], vertices[v2], vertices[v1]);
 		}
@@ -615,8 +598,6 @@ public class MeshConstruction
 
 		AddColors(mesh, numVertSidesOnRing, lowColor, highColor, seededRandom.Next());
 
-		List<Vector2> UVS = new List<Vector2>(new Vector2[mesh.Vertices.Count]);
-
 		for(int i = 0; i < numVertSidesOnRing; i++)
 		{
 			mesh.UVs.Add(new Vector2(origin.x, origin.y));
@@ -651,7 +632,6 @@ public class MeshConstruction
 		for(int i = 0; i < baseVert.Length; i++)
 		{
 			//rotate
-			baseVert[i] = baseVert[i]; //no need to create a new object.
 			baseVert[i] = direction * baseVert[i];
 			baseVert[i] += center;
 		}

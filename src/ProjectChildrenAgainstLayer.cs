@@ -10,7 +10,6 @@ public class ProjectChildrenAgainstLayer : MonoBehaviour
     {
         GeneManager[] managers = GetComponentsInChildren<GeneManager>();
 
-        int count = 0;
         foreach(GeneManager manager in managers)
         {
             Transform managerTransform = manager.transform;

@@ -48,7 +48,6 @@ public class SaveLoadController
 
     void Save(string path, out Thread thread)
     {
-        float time = Time.realtimeSinceStartup;
         Transform playerTransform = Object.FindObjectOfType<CharacterController>().transform;
         IslandSerializer island = new IslandSerializer
         {

@@ -16,7 +16,7 @@ public class Seed {
 		var types = parent1.Genes.Keys;
 		foreach (var type in types) {
 			IGene babyGene;
-			var result = parent1.Genes[type].MixWith(parent2.Genes[type], out babyGene, mutate);
+			parent1.Genes[type].MixWith(parent2.Genes[type], out babyGene, mutate);
 			Genes.Add(type, babyGene);
 		}
 	}

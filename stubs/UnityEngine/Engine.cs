@@ -64,7 +64,6 @@ namespace UnityEngine
             Time.deltaTime = deltaTime;
             Time.time += deltaTime;
             Time.timeSinceLevelLoad += deltaTime;
-            Time.realtimeSinceStartup += deltaTime;
             Input.NextFrame();
             RunSceneOperations();
 
@@ -121,7 +120,7 @@ namespace UnityEngine
             _PendingDestroy.Clear();
             _Coroutines.Clear();
             Time.frameCount = 0;
-            Time.deltaTime = Time.time = Time.timeSinceLevelLoad = Time.realtimeSinceStartup = 0f;
+            Time.deltaTime = Time.time = Time.timeSinceLevelLoad = 0f;
             Input._Held.Clear();
             Input.NextFrame();
             Application.isEditor = false;
