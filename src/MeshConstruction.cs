@@ -157,7 +157,7 @@ public class MeshConstruction
 			}
 			var colorSample = HSVColor.Lerp(tipColor, baseColor, gradient);
 
-			int lobeVertIndex = j * 7;
+			int lobeVertIndex = j * VERTS_PER_PETAL;
 			//draw the lobe from the top of the spiral down, as to notWrap polygons.
 			for(int currentEdge = lobeVertices.Length - 1, i = 0; i <= currentEdge - 1; i++)
 			{
@@ -427,29 +427,29 @@ public class MeshConstruction
 
 				//pick which path continues on.
 				int offShoot = seededRandom.Next(2);
-				int o1 = 0;
-				int o2 = 0;
+				int firstTwist = 0;
+				int twistDirection = 0;
 				if(stemGene.Clockwise && stemGene.Counterclockwise)
 				{
-					o1 = stemGene.Twist;
-					o2 = seededRandom.Next(2) == 1 ? 1 : -1;  //randomly choose clockwise or counter clockwise
+					firstTwist = stemGene.Twist;
+					twistDirection = seededRandom.Next(2) == 1 ? 1 : -1;  //randomly choose clockwise or counter clockwise
 				}
 				else if(stemGene.Clockwise)
 				{
-					o1 = stemGene.Twist;
-					o2 = 1;
+					firstTwist = stemGene.Twist;
+					twistDirection = 1;
 				}
 				else if(stemGene.Counterclockwise)
 				{
-					o1 = stemGene.Twist;
-					o2 = -1;
+					firstTwist = stemGene.Twist;
+					twistDirection = -1;
 				}
 				else //doesn't twist at all.
 				{
-					o1 = 0;
-					o2 = 1; //continues in whatever direction the base was.
+					firstTwist = 0;
+					twistDirection = 1; //continues in whatever direction the base was.
 				}
-				int o3 = (o1 + 180) * o2;
+				int secondTwist = (firstTwist + 180) * twistDirection;
 
 				Func<bool, float, MeshStruct> buildSide = (stunted, twist) =>
 					{
@@ -481,8 +481,8 @@ public class MeshConstruction
 						return plantMesh;
 					};
 
-				buildSide(offShoot == 0, o1);
-				buildSide(offShoot == 1, o3); //flip the twisting direction
+				buildSide(offShoot == 0, firstTwist);
+				buildSide(offShoot == 1, secondTwist); //flip the twisting direction
 			}
 			else
 			{

@@ -17,11 +17,11 @@ public class StemColorHybridGene : BaseStemColorGene {
 	}
 
 	public StemColorHybridGene (StemColorHybridGene parent1, StemColorHybridGene parent2, bool mutate) {
-		var p1iab = parent1.StemValues;
-		var p2iab = parent2.StemValues;
+		var parent1Values = parent1.StemValues;
+		var parent2Values = parent2.StemValues;
 
 		StemColorGeneValues babyGene = new StemColorGeneValues();
-		StemColorGeneValues.Mix(p1iab, p2iab, ref babyGene, mutate);
+		StemColorGeneValues.Mix(parent1Values, parent2Values, ref babyGene, mutate);
 
 		StemValues = babyGene;
 	}
