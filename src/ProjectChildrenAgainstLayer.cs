@@ -19,14 +19,8 @@ public class ProjectChildrenAgainstLayer : MonoBehaviour
             RaycastHit hit;
             if (Physics.Raycast(candPosition, Vector3.down, out hit, Mathf.Infinity, Layer))
             {
-                GameObject hitObject = hit.transform.gameObject;
-                LayerMask hitLayer = 1 << hitObject.layer;
-
-                if ((Layer & hitLayer) != 0)
-                {
-                    Vector3 registerPosition = hit.point;
-                    manager.transform.position = registerPosition;
-                }
+                Vector3 registerPosition = hit.point;
+                manager.transform.position = registerPosition;
             }
         }
     }
